@@ -1,0 +1,13 @@
+using System.Windows;
+using System.Windows.Threading;
+
+
+namespace Views
+{
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+}
