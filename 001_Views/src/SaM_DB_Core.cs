@@ -291,7 +291,7 @@ namespace Views
         /// </summary>
         public void SortByName()
         {
-            EntityList.Sort(EntityListViewModel.Sorting.NAME);
+            EntityList.Sort(EntityListViewModel.Sorting.Name);
         }
 
         /// <summary>
@@ -299,7 +299,7 @@ namespace Views
         /// </summary>
         public void SortById()
         {
-            EntityList.Sort(EntityListViewModel.Sorting.ID);
+            EntityList.Sort(EntityListViewModel.Sorting.Id);
         }
 
         /// <summary>
@@ -307,7 +307,7 @@ namespace Views
         /// </summary>
         public void SortByRating()
         {
-            EntityList.Sort(EntityListViewModel.Sorting.RATING);
+            EntityList.Sort(EntityListViewModel.Sorting.Rating);
         }
 
         /// <summary>
@@ -315,7 +315,7 @@ namespace Views
         /// </summary>
         public void SortByYear()
         {
-            EntityList.Sort(EntityListViewModel.Sorting.YEAR);
+            EntityList.Sort(EntityListViewModel.Sorting.Year);
         }
 
         /// <summary>
@@ -323,7 +323,7 @@ namespace Views
         /// </summary>
         public void SortByGenre()
         {
-            EntityList.Sort(EntityListViewModel.Sorting.GENRE);
+            EntityList.Sort(EntityListViewModel.Sorting.Genre);
         }
 
         /// <summary>
