@@ -175,9 +175,8 @@ namespace ViewModels
 
 				if (Options.DoGenerateFolderStructure)
 				{
-					// DatabasePath is expected to end with a separator, since the names are joined
-					// by plain concatenation.
-					string moviesDir = Options.DatabasePath + @"movies/";
+					// Path.Combine adds the separator that a chosen folder has no need to end with.
+					string moviesDir = System.IO.Path.Combine(Options.DatabasePath, @"movies/");
 					string f1 = moviesDir + e.Name + @"/";
 					e.Path = f1 + e.Name + System.IO.Path.GetExtension(Path);
 
