@@ -69,6 +69,14 @@ namespace Views
         /// </summary>
         private Window _mainWindow;
 
+        /// <summary>
+        /// The catalogue in the database folder, read at startup and saved on closing.
+        /// </summary>
+        private string DefaultDatabaseFile
+        {
+            get { return System.IO.Path.Combine(Options.DatabasePath, "default_DB.xml"); }
+        }
+
 
         /// <summary>
         /// The Closing handler is attached first so the list is saved on every normal close.
@@ -98,8 +106,8 @@ namespace Views
             OpenOptionsCommand = new DelegateCommand(OpenOptions);
             OpenAboutCommand = new DelegateCommand(OpenAbout);
 
-            // A failed options load counts as first run: no catalogue is loaded and defaults are
-            // created instead.
+            // A failed options load counts as first run: the database folder is chosen and
+            // defaults are created.
             if (!(Options.Load()))
             {
                 System.Windows.MessageBox.Show("Select a folder to save the database data.", "SaM DB: Init");
@@ -108,7 +116,8 @@ namespace Views
                 // yet.
                 if (!(ChooseDBDir()))
                 {
-                    Exit();
+                    // No catalogue is open yet, so none is saved.
+                    System.Environment.Exit(0);
                     return;
                 }
 
@@ -123,14 +132,11 @@ namespace Views
 
                 SaveOptions();
             }
-            else
-            {
-                // Relative name, so it resolves against the process working directory rather than
-                // DatabasePath.
-                EntityListViewModel dbTemp = EntityListViewModel.LoadFrom("default_DB.xml");
-                // A null result keeps the current empty list rather than clearing the bindings.
-                if (dbTemp != null) EntityList = dbTemp;
-            }
+
+            // Read at a first run too, so a folder chosen again finds its catalogue.
+            EntityListViewModel dbTemp = EntityListViewModel.LoadFrom(DefaultDatabaseFile);
+            // A null result keeps the current empty list rather than clearing the bindings.
+            if (dbTemp != null) EntityList = dbTemp;
 
 
         }
@@ -142,8 +148,9 @@ namespace Views
         /// </summary>
         private void MainWindowClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // Same relative file name that the constructor reads at startup.
-            EntityList.SaveTo("default_DB.xml");
+            // The folder may have been changed in the options to a new one.
+            System.IO.Directory.CreateDirectory(Options.DatabasePath);
+            EntityList.SaveTo(DefaultDatabaseFile);
         }
         #endregion
 
@@ -196,8 +203,8 @@ namespace Views
         /// </summary>
         public void Exit()
         {
-            // Ends the process at once; the Closing handler never runs, so the list is not saved
-            // here.
+            // Ending the process skips the Closing handler, so the list is saved first.
+            MainWindowClosing(this, new System.ComponentModel.CancelEventArgs());
             System.Environment.Exit(0);
         }
 
@@ -393,8 +400,10 @@ namespace Views
         public string[] GetFiles(string SourceFolder, string Filter, System.IO.SearchOption searchOption)
         {
             // Every file is listed first and then matched by extension, since the folder search
-            // takes one pattern only.
-            string[] files = System.IO.Directory.GetFiles(SourceFolder, "*.*", searchOption);
+            // takes one pattern only. Folders that can't be read are skipped.
+            List<string> fileList = new List<string>();
+            AddFiles(SourceFolder, searchOption, fileList);
+            string[] files = fileList.ToArray();
 
             System.Collections.ArrayList alFiles = new System.Collections.ArrayList();
 
@@ -409,6 +418,19 @@ namespace Views
             }
 
             return (string[])alFiles.ToArray(typeof(string));
+        }
+
+        private static void AddFiles(string folder, System.IO.SearchOption searchOption, List<string> files)
+        {
+            try
+            {
+                files.AddRange(System.IO.Directory.GetFiles(folder, "*.*"));
+                if (searchOption == System.IO.SearchOption.AllDirectories)
+                    foreach (string subFolder in System.IO.Directory.GetDirectories(folder))
+                        AddFiles(subFolder, searchOption, files);
+            }
+            catch (UnauthorizedAccessException)
+            { }
         }
         #endregion
     }
