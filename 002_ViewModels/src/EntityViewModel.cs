@@ -2,6 +2,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Dae.ToolDev.Framework;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Net;
 
@@ -114,12 +115,13 @@ namespace ViewModels
 		}
 		public void GetIMDBInfo()
 		{
+			XmlTextReader reader = null;
 			try
 			{
 				using (WebClient client = new WebClient())
 				{
 					// The WebClient is never used; the reader downloads the address itself.
-					XmlTextReader reader = new XmlTextReader(IMDBLinks.ApiBaseSearchInfo + Id + IMDBLinks.ApiAttributeXml + IMDBLinks.ApiAttributeFullPlot);
+					reader = new XmlTextReader(IMDBLinks.ApiBaseSearchInfo + Id + IMDBLinks.ApiAttributeXml + IMDBLinks.ApiAttributeFullPlot);
 					reader.DtdProcessing = DtdProcessing.Ignore;
 
 					while (reader.Read())
@@ -139,7 +141,7 @@ namespace ViewModels
 									else if (reader.Name == "year")
 										ReleaseYear = int.Parse(reader.Value);
 									else if (reader.Name == "imdbRating")
-										IMDBRating = float.Parse(reader.Value);
+										IMDBRating = float.Parse(reader.Value, CultureInfo.InvariantCulture);
 									else if (reader.Name == "genre")
 										Genre = reader.Value;
 								}
@@ -150,6 +152,12 @@ namespace ViewModels
 			}
 			catch
 			{ }
+			finally
+			{
+				// Closes the reply stream, also after a failed read.
+				if (reader != null)
+					reader.Close();
+			}
 		}
 		public override string ToString()
 		{

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -65,6 +66,19 @@ namespace SaM_DB.Tests
             Assert.Equal(8.5f, known.IMDBRating);
             Assert.StartsWith("The crew of a cargo ship", known.ShortDesc);
             Assert.Equal("http://posters.invalid/tt0078748.jpg", known.ImageSource);
+
+            // The reply's rating has a decimal point in every culture.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                known.GetIMDBInfo();
+                Assert.Equal(8.5f, known.IMDBRating);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             var unknown = new EntityViewModel { Id = "tt0000000", Name = "Holiday 2009" };
             unknown.GetIMDBInfo();
