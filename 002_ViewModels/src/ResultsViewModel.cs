@@ -34,7 +34,9 @@ namespace ViewModels
         /// </summary>
         public void RemoveSelectedFromDisk()
         {
-            RemoveFromDisk(SelectedResult);
+            // With nothing selected there is no file to delete.
+            if (SelectedResult != null)
+                RemoveFromDisk(SelectedResult);
         }
 
         /// <summary>
@@ -56,13 +58,13 @@ namespace ViewModels
             string s = r.Path;
             RemoveFromList(r);
             // The entry is already gone from the list when deletion runs, so a failed delete
-            // leaves the file on disk but not in the list. Only IOException is caught; other
-            // exceptions propagate.
+            // leaves the file on disk but not in the list. A read-only file fails with
+            // UnauthorizedAccessException.
             try
             {
                 File.Delete(s);
             }
-            catch (IOException)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
                 MessageBox.Show("Failed to delete the file.", "SaM DB: Error");
             }
@@ -83,10 +85,8 @@ namespace ViewModels
                 // item when the last was removed. Example: removing index 2 of 3 selects index 1.
                 if (prevIndex == Results.Count)
                     prevIndex = Results.Count - 1;
-                // After removing the only item the index is -1, and the selection keeps pointing
-                // at the removed item.
-                if (prevIndex >= 0)
-                    SelectedResult = Results[prevIndex];
+                // After removing the only item the index is -1, and the selection is cleared.
+                SelectedResult = prevIndex >= 0 ? Results[prevIndex] : null;
             }
         }
 

@@ -95,6 +95,9 @@ namespace SaM_DB.Tests
             foreach (string file in new[] { "a.avi", "b.avi", "c.avi" })
                 results.Add(new ResultItemViewModel(file, results, _catalogue, _options));
 
+            results.RemoveSelectedFromDiskCommand.Execute(null);
+            Assert.Equal(3, results.Results.Count);
+
             results.SelectedResult = results.Results[0];
             results.RemoveSelectedFromListCommand.Execute(null);
             Assert.Equal(new[] { "b", "c" }, results.Results.Select(r => r.FileName));
