@@ -4,7 +4,7 @@ namespace ViewModels
 	{
 		public static string IMDBBaseTitle { get { return "http://www.imdb.com/title/"; } }
 		/// <summary>
-		/// The search text is appended as is, with no URL encoding.
+		/// The search text is appended URL-encoded.
 		/// </summary>
 		public static string IMDBBaseSearch { get { return "http://www.imdb.com/xml/find?xml=1&nr=1&tt=on&q="; } }
 

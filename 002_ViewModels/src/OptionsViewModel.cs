@@ -172,9 +172,8 @@ namespace ViewModels
 								{
 									if (name == "filters")
 									{
-										// An empty filters value yields one empty string, which is
-										// added as a filter.
-										string[] parts = value.Split('|');
+										// Empty parts are skipped, so saving no filters loads none.
+										string[] parts = value.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 										foreach(string s in parts)
 											AddFilter(s);
 									}

@@ -98,9 +98,11 @@ namespace ViewModels
 			{
 				return;	
 			}
+			XmlTextReader reader = null;
 			try
 			{
-				XmlTextReader reader = new XmlTextReader(IMDBLinks.IMDBBaseSearch + SearchName);
+				// Escaped, so that a name with '&' or '#' stays one search text.
+				reader = new XmlTextReader(IMDBLinks.IMDBBaseSearch + Uri.EscapeDataString(SearchName));
 				reader.DtdProcessing = DtdProcessing.Ignore;
 
 				SearchResultViewModel serRes = null;
@@ -164,6 +166,12 @@ namespace ViewModels
 			{
 
 			}
+			finally
+			{
+				// Closes the reply stream, also after a failed read.
+				if (reader != null)
+					reader.Close();
+			}
 		}
 		public void AcceptSearchResult()
 		{
@@ -180,9 +188,11 @@ namespace ViewModels
 					string f1 = moviesDir + e.Name + @"/";
 					e.Path = f1 + e.Name + System.IO.Path.GetExtension(Path);
 
-					// Rejects movie names such as "..\x" that would place the folder or the file
-					// outside the movies folder.
-					if (!IsInsideFolder(f1, moviesDir) || !IsInsideFolder(e.Path, f1))
+					// Rejects movie names that are no file name, such as "Alien: Covenant", and
+					// names such as ".." that would place the folder or the file outside the movies
+					// folder.
+					if ((e.Name != null && e.Name.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
+						|| !IsInsideFolder(f1, moviesDir) || !IsInsideFolder(e.Path, f1))
 					{
 						MessageBox.Show("Failed to copy the file.\nThe movie name is not a valid folder name.", "SaM DB: Error");
 						return;
