@@ -59,31 +59,31 @@ namespace ViewModels
 		{
 			// The selection is cleared because the list is replaced by a new collection.
 			SelectedEntity = null;
-			IOrderedEnumerable<EntityViewModel> obsCol = null;
+			IOrderedEnumerable<EntityViewModel> sorted = null;
 			switch (sortPar)
 			{
 				case Sorting.Id:
 					// OrderBy is stable, so equal keys keep their previous order. All sorts are
 					// ascending.
-					obsCol = Entitys.OrderBy(o => o.Id);
+					sorted = Entitys.OrderBy(o => o.Id);
 					break;
 				case Sorting.Genre:
-					obsCol = Entitys.OrderBy(o => o.Genre);
+					sorted = Entitys.OrderBy(o => o.Genre);
 					break;
 				case Sorting.Rating:
-					obsCol = Entitys.OrderBy(o => o.IMDBRating);
+					sorted = Entitys.OrderBy(o => o.IMDBRating);
 					break;
 				case Sorting.Year:
-					obsCol = Entitys.OrderBy(o => o.ReleaseYear);
+					sorted = Entitys.OrderBy(o => o.ReleaseYear);
 					break;
 				case Sorting.Name:
 				default:
-					obsCol = Entitys.OrderBy(o => o.Name);
+					sorted = Entitys.OrderBy(o => o.Name);
 					break;
 			}
 			// A new collection is assigned rather than reordering in place, so bindings must
 			// follow the Entitys change notification.
-			Entitys = new ObservableCollection<EntityViewModel>(obsCol);
+			Entitys = new ObservableCollection<EntityViewModel>(sorted);
 		}
 		public void SaveTo(string file)
 		{

@@ -139,7 +139,7 @@ namespace ViewModels
 				using (StreamReader reader = new StreamReader(@"SaM_DB.ini"))
 				{
 					string line;
-					bool inGameOp = false;
+					bool inOptions = false;
 					while ((line = reader.ReadLine()) != null)
 					{
 						line = line.Trim();
@@ -154,9 +154,9 @@ namespace ViewModels
 						{
 							case '['://section
 								if (line == "[options]")
-									inGameOp = true;
+									inOptions = true;
 								else
-									inGameOp = false;
+									inOptions = false;
 								break;
 							case ';'://comment - skip
 								break;
@@ -168,7 +168,7 @@ namespace ViewModels
 								name = line.Substring(0, index);
 								value = line.Substring(index + 1);
 
-								if (inGameOp)
+								if (inOptions)
 								{
 									if (name == "filters")
 									{

@@ -185,14 +185,14 @@ namespace ViewModels
 				{
 					// Path.Combine adds the separator that a chosen folder has no need to end with.
 					string moviesDir = System.IO.Path.Combine(Options.DatabasePath, @"movies/");
-					string f1 = moviesDir + e.Name + @"/";
-					e.Path = f1 + e.Name + System.IO.Path.GetExtension(Path);
+					string movieDir = moviesDir + e.Name + @"/";
+					e.Path = movieDir + e.Name + System.IO.Path.GetExtension(Path);
 
 					// Rejects movie names that are no file name, such as "Alien: Covenant", and
 					// names such as ".." that would place the folder or the file outside the movies
 					// folder.
 					if ((e.Name != null && e.Name.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
-						|| !IsInsideFolder(f1, moviesDir) || !IsInsideFolder(e.Path, f1))
+						|| !IsInsideFolder(movieDir, moviesDir) || !IsInsideFolder(e.Path, movieDir))
 					{
 						MessageBox.Show("Failed to copy the file.\nThe movie name is not a valid folder name.", "SaM DB: Error");
 						return;
@@ -200,7 +200,7 @@ namespace ViewModels
 
 					try
 					{
-						Directory.CreateDirectory(f1);
+						Directory.CreateDirectory(movieDir);
 						// File.Copy does not overwrite, so a movie already copied under the same
 						// name fails here with an IOException.
 						File.Copy(Path, e.Path);
