@@ -4,7 +4,6 @@ using Dae.ToolDev.Framework;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
-using System.Net;
 
 namespace ViewModels
 {
@@ -118,33 +117,29 @@ namespace ViewModels
 			XmlTextReader reader = null;
 			try
 			{
-				using (WebClient client = new WebClient())
-				{
-					// The WebClient is never used; the reader downloads the address itself.
-					reader = new XmlTextReader(IMDBLinks.ApiBaseSearchInfo + Id + IMDBLinks.ApiAttributeXml + IMDBLinks.ApiAttributeFullPlot);
-					reader.DtdProcessing = DtdProcessing.Ignore;
+				reader = new XmlTextReader(IMDBLinks.ApiBaseSearchInfo + Id + IMDBLinks.ApiAttributeXml + IMDBLinks.ApiAttributeFullPlot);
+				reader.DtdProcessing = DtdProcessing.Ignore;
 
-					while (reader.Read())
+				while (reader.Read())
+				{
+					if (reader.NodeType == XmlNodeType.Element)
 					{
-						if (reader.NodeType == XmlNodeType.Element)
+						if (reader.Name == "movie")
 						{
-							if (reader.Name == "movie")
+							while (reader.MoveToNextAttribute())
 							{
-								while (reader.MoveToNextAttribute())
-								{
-									if (reader.Name == "title")
-										Name = reader.Value;
-									else if (reader.Name == "plot")
-										ShortDesc = reader.Value;
-									else if (reader.Name == "poster")
-										Image = reader.Value;
-									else if (reader.Name == "year")
-										ReleaseYear = int.Parse(reader.Value);
-									else if (reader.Name == "imdbRating")
-										IMDBRating = float.Parse(reader.Value, CultureInfo.InvariantCulture);
-									else if (reader.Name == "genre")
-										Genre = reader.Value;
-								}
+								if (reader.Name == "title")
+									Name = reader.Value;
+								else if (reader.Name == "plot")
+									ShortDesc = reader.Value;
+								else if (reader.Name == "poster")
+									Image = reader.Value;
+								else if (reader.Name == "year")
+									ReleaseYear = int.Parse(reader.Value);
+								else if (reader.Name == "imdbRating")
+									IMDBRating = float.Parse(reader.Value, CultureInfo.InvariantCulture);
+								else if (reader.Name == "genre")
+									Genre = reader.Value;
 							}
 						}
 					}

@@ -403,7 +403,6 @@ namespace Views
             // takes one pattern only. Folders that can't be read are skipped.
             List<string> fileList = new List<string>();
             AddFiles(SourceFolder, searchOption, fileList);
-            string[] files = fileList.ToArray();
 
             System.Collections.ArrayList alFiles = new System.Collections.ArrayList();
 
@@ -412,7 +411,7 @@ namespace Views
             {
                 // The extension is prefixed with "*" and lowercased, so ".MKV" matches the filter
                 // "*.mkv"; patterns with other wildcards never match.
-                var resFiles = from string f in files where "*" + System.IO.Path.GetExtension(f).ToLower() == FileFilter.ToLower() select f;
+                var resFiles = from f in fileList where "*" + System.IO.Path.GetExtension(f).ToLower() == FileFilter.ToLower() select f;
                 // A file can be added twice when a pattern repeats in the filter string.
                 alFiles.AddRange(resFiles.ToArray());
             }
