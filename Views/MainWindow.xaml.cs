@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Views;
-
 using Dae.ToolDev.Framework;
 
 namespace Views

@@ -108,13 +108,13 @@ namespace Views
 
             // A failed options load counts as first run: the database folder is chosen and
             // defaults are created.
-            if (!(Options.Load()))
+            if (!Options.Load())
             {
                 System.Windows.MessageBox.Show("Select a folder to save the database data.", "SaM DB: Init");
 
                 // Cancelling the folder choice ends the process, because no storage folder exists
                 // yet.
-                if (!(ChooseDBDir()))
+                if (!ChooseDBDir())
                 {
                     // No catalogue is open yet, so none is saved.
                     System.Environment.Exit(0);
