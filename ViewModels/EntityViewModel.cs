@@ -114,32 +114,33 @@ namespace ViewModels
 		}
 		public void GetIMDBInfo()
 		{
-			XmlTextReader reader = null;
 			try
 			{
-				reader = new XmlTextReader(IMDBLinks.ApiBaseSearchInfo + Id + IMDBLinks.ApiAttributeXml + IMDBLinks.ApiAttributeFullPlot);
-				reader.DtdProcessing = DtdProcessing.Ignore;
-
-				while (reader.Read())
+				using (XmlTextReader reader = new XmlTextReader(IMDBLinks.ApiBaseSearchInfo + Id + IMDBLinks.ApiAttributeXml + IMDBLinks.ApiAttributeFullPlot))
 				{
-					if (reader.NodeType == XmlNodeType.Element)
+					reader.DtdProcessing = DtdProcessing.Ignore;
+
+					while (reader.Read())
 					{
-						if (reader.Name == "movie")
+						if (reader.NodeType == XmlNodeType.Element)
 						{
-							while (reader.MoveToNextAttribute())
+							if (reader.Name == "movie")
 							{
-								if (reader.Name == "title")
-									Name = reader.Value;
-								else if (reader.Name == "plot")
-									ShortDesc = reader.Value;
-								else if (reader.Name == "poster")
-									Image = reader.Value;
-								else if (reader.Name == "year")
-									ReleaseYear = int.Parse(reader.Value);
-								else if (reader.Name == "imdbRating")
-									IMDBRating = float.Parse(reader.Value, CultureInfo.InvariantCulture);
-								else if (reader.Name == "genre")
-									Genre = reader.Value;
+								while (reader.MoveToNextAttribute())
+								{
+									if (reader.Name == "title")
+										Name = reader.Value;
+									else if (reader.Name == "plot")
+										ShortDesc = reader.Value;
+									else if (reader.Name == "poster")
+										Image = reader.Value;
+									else if (reader.Name == "year")
+										ReleaseYear = int.Parse(reader.Value);
+									else if (reader.Name == "imdbRating")
+										IMDBRating = float.Parse(reader.Value, CultureInfo.InvariantCulture);
+									else if (reader.Name == "genre")
+										Genre = reader.Value;
+								}
 							}
 						}
 					}
@@ -147,12 +148,6 @@ namespace ViewModels
 			}
 			catch
 			{ }
-			finally
-			{
-				// Closes the reply stream, also after a failed read.
-				if (reader != null)
-					reader.Close();
-			}
 		}
 		public override string ToString()
 		{
